@@ -554,7 +554,8 @@ namespace Dial.Graphics
 		public static Bitmap CombineImages(Image backImage, Image foreImage, int posX, int posY)
 		{
 			var image = new Bitmap(backImage);
-			image.SetResolution(backImage.HorizontalResolution, backImage.VerticalResolution);
+			if (backImage.HorizontalResolution > 0 && backImage.VerticalResolution > 0)
+				image.SetResolution(backImage.HorizontalResolution, backImage.VerticalResolution);
 			System.Drawing.Graphics gDest = System.Drawing.Graphics.FromImage(image);
 			gDest.SmoothingMode = SmoothingMode.HighQuality;
 			gDest.DrawImage(foreImage, posX, posY);
