@@ -172,7 +172,7 @@ namespace Dial.Graphics
 			}
 
 			// scales the image
-			var newSize = new Size((int)(originImage.Width * widthScaleFactor), (int)(originImage.Height * heightScaleFactor));
+			var newSize = new Size((int)Math.Round(originImage.Width * widthScaleFactor), (int)Math.Round(originImage.Height * heightScaleFactor));
 
 			Bitmap destinationImage = new Bitmap(originImage, newSize.Width, newSize.Height);
 			System.Drawing.Graphics imageReworker = System.Drawing.Graphics.FromImage(destinationImage);
