@@ -10,7 +10,7 @@ namespace Dial.Graphics.Tests
 	{
 		static readonly Bitmap BlueYellow = ImagingTests.Halves(400, 200, Color.Blue, Color.Yellow);
 
-		static Size GridWidth(int maxColumnCount, int imageWidth)
+		static Size GridScaledSize(int maxColumnCount, int imageWidth)
 		{
 			var resizer = new ColumnGridResizer { ColumnContentWidth = 100, ColumnSpacing = 20, MaxColumnCount = maxColumnCount, BorderWidth = 5 };
 			return resizer.GetScaledImage(ImagingTests.Solid(imageWidth, 200, Color.Blue)).Size;
@@ -20,9 +20,9 @@ namespace Dial.Graphics.Tests
 		public void ColumnGridResizerSnapsToWidestFittingSpan()
 		{
 			// spans of 100, 220, 340 and 460 pixels; 340 is the widest that fits 400, less twice the border
-			Assert.Equal(new Size(330, 165), GridWidth(4, 400));
-			Assert.Equal(new Size(210, 105), GridWidth(2, 400));
-			Assert.Equal(new Size(80, 200), GridWidth(4, 80));
+			Assert.Equal(new Size(330, 165), GridScaledSize(4, 400));
+			Assert.Equal(new Size(210, 105), GridScaledSize(2, 400));
+			Assert.Equal(new Size(80, 200), GridScaledSize(4, 80));
 		}
 
 		[Fact]
