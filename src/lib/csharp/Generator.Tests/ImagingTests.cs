@@ -157,10 +157,12 @@ namespace Dial.Graphics.Tests
 			{
 				var horizontal = DarkBounds(Imaging.CreateTextImage(Solid(200, 200, Color.White), "Dial Graphics", 20f, 30f, font, Brushes.Black));
 				var rotated = DarkBounds(Imaging.CreateRotatedTextImage(Solid(200, 200, Color.White), "Dial Graphics", 20f, 30f, font, Brushes.Black, Imaging.TextRotation.Rotation90));
+				var upsideDown = DarkBounds(Imaging.CreateRotatedTextImage(Solid(200, 200, Color.White), "Dial Graphics", 20f, 30f, font, Brushes.Black, Imaging.TextRotation.Rotation180));
 
 				Assert.True(horizontal.Width > 2 * horizontal.Height, horizontal.ToString());
 				Assert.True(rotated.Height > 2 * rotated.Width, rotated.ToString());
 				Assert.True(rotated.Left >= 20 && rotated.Top >= 30 && rotated.Right < 50, rotated.ToString());
+				Assert.True(upsideDown.Left >= 20 && upsideDown.Top >= 30 && upsideDown.Width > 2 * upsideDown.Height, upsideDown.ToString());
 			}
 		}
 

@@ -40,7 +40,7 @@ namespace Dial.Graphics
 		{
 			MemoryStream memoryStream = new MemoryStream(bytes);
 			Image image = Image.FromStream(memoryStream);
-			memoryStream.Close();
+			// the stream stays open: GDI+ reads from it for the life of the image
 			return image;
 		}
 
@@ -499,8 +499,8 @@ namespace Dial.Graphics
 					break;
 				case TextRotation.Rotation180:
 					degree = 180f;
-					translateTransform.X = rectF.X + tempOffset;
-					translateTransform.Y = rectF.Y + tempOffset;
+					translateTransform.X = rectF.X + rectF.Width / 2;
+					translateTransform.Y = rectF.Y + rectF.Height / 2;
 					break;
 				case TextRotation.Rotation270:
 					degree = 270f;
@@ -588,7 +588,7 @@ namespace Dial.Graphics
 		public static bool IsCMYK(Image image)
 		{
 			var img_f = (ImageFlags)Enum.Parse(typeof(ImageFlags), image.Flags.ToString());
-			return img_f.ToString().ToLower().IndexOf("ycck") != -1;
+			return img_f.ToString().ToLower().IndexOf("cmyk") != -1;
 		}
 
 		public static bool IsGray(Image image)
