@@ -18,11 +18,11 @@ namespace Dial.Graphics.ImageResizing.Resizers
 		private int CalculateFittingGridWidth(Image originalImage)
 		{
 			int fittingWidth = 0;
-			for (int currentColumnWidth = 1; currentColumnWidth <= MaxColumnCount; currentColumnWidth++)
+			for (int currentColumnCount = 1; currentColumnCount <= MaxColumnCount; currentColumnCount++)
 			{
-				fittingWidth = GetWidthOfColumnSpan(currentColumnWidth);
+				fittingWidth = GetWidthOfColumnSpan(currentColumnCount);
 
-				if (GetWidthOfColumnSpan(currentColumnWidth + 1) > originalImage.Width)
+				if (GetWidthOfColumnSpan(currentColumnCount + 1) > originalImage.Width)
 					break;
 			}
 			return fittingWidth;
