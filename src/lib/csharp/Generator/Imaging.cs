@@ -273,12 +273,12 @@ namespace Dial.Graphics
 			ia.SetColorMatrix(colorMatrix);
 
 			Bitmap destinationImage = new Bitmap(originImage, originImage.Width, originImage.Height);
-			System.Drawing.Graphics imageReWorker = System.Drawing.Graphics.FromImage(destinationImage);
-			imageReWorker.InterpolationMode = InterpolationMode.HighQualityBicubic;
-			imageReWorker.PixelOffsetMode = PixelOffsetMode.HighQuality;
-			imageReWorker.SmoothingMode = SmoothingMode.AntiAlias;
-			imageReWorker.DrawImage(originImage, new Rectangle(0, 0, originImage.Width, originImage.Height), 0, 0, originImage.Width, originImage.Height, GraphicsUnit.Pixel, ia);
-			imageReWorker.Dispose();
+			System.Drawing.Graphics imageReworker = System.Drawing.Graphics.FromImage(destinationImage);
+			imageReworker.InterpolationMode = InterpolationMode.HighQualityBicubic;
+			imageReworker.PixelOffsetMode = PixelOffsetMode.HighQuality;
+			imageReworker.SmoothingMode = SmoothingMode.AntiAlias;
+			imageReworker.DrawImage(originImage, new Rectangle(0, 0, originImage.Width, originImage.Height), 0, 0, originImage.Width, originImage.Height, GraphicsUnit.Pixel, ia);
+			imageReworker.Dispose();
 
 			return destinationImage;
 		}
@@ -323,7 +323,7 @@ namespace Dial.Graphics
 			printer.SmoothingMode = smoothingMode;
 			printer.TextRenderingHint = textRenderingHint;
 
-			SizeF sizeF = printer.MeasureString(text, font);
+			SizeF textSize = printer.MeasureString(text, font);
 
 			float xActual = -1;
 			float yActual = -1;
@@ -339,36 +339,36 @@ namespace Dial.Graphics
 					yActual = 0;
 					break;
 				case TextAlignment.TopCenter:
-					xActual = (originImage.Width - sizeF.Width) / 2;
+					xActual = (originImage.Width - textSize.Width) / 2;
 					yActual = 0;
 					break;
 				case TextAlignment.TopRight:
-					xActual = (originImage.Width - sizeF.Width);
+					xActual = (originImage.Width - textSize.Width);
 					yActual = 0;
 					break;
 				case TextAlignment.MiddleLeft:
 					xActual = 0;
-					yActual = (originImage.Height - sizeF.Height) / 2;
+					yActual = (originImage.Height - textSize.Height) / 2;
 					break;
 				case TextAlignment.MiddleCenter:
-					xActual = (originImage.Width - sizeF.Width) / 2;
-					yActual = (originImage.Height - sizeF.Height) / 2;
+					xActual = (originImage.Width - textSize.Width) / 2;
+					yActual = (originImage.Height - textSize.Height) / 2;
 					break;
 				case TextAlignment.MiddleRight:
-					xActual = (originImage.Width - sizeF.Width);
-					yActual = (originImage.Height - sizeF.Height) / 2;
+					xActual = (originImage.Width - textSize.Width);
+					yActual = (originImage.Height - textSize.Height) / 2;
 					break;
 				case TextAlignment.BottomLeft:
 					xActual = 0;
-					yActual = (originImage.Height - sizeF.Height);
+					yActual = (originImage.Height - textSize.Height);
 					break;
 				case TextAlignment.BottomCenter:
-					xActual = (originImage.Width - sizeF.Width) / 2;
-					yActual = (originImage.Height - sizeF.Height);
+					xActual = (originImage.Width - textSize.Width) / 2;
+					yActual = (originImage.Height - textSize.Height);
 					break;
 				case TextAlignment.BottomRight:
-					xActual = (originImage.Width - sizeF.Width);
-					yActual = (originImage.Height - sizeF.Height);
+					xActual = (originImage.Width - textSize.Width);
+					yActual = (originImage.Height - textSize.Height);
 					break;
 				default:
 					break;
@@ -485,7 +485,7 @@ namespace Dial.Graphics
 
 			SizeF stringSize = printer.MeasureString(text, font, 0, StringFormat.GenericDefault);
 			var rectF = new RectangleF(x, y, stringSize.Width, stringSize.Height);
-			var translateTransform = new PointF();
+			var rotationCenter = new PointF();
 			float degree = 0;
 			float tempOffset = 0;
 
@@ -494,29 +494,29 @@ namespace Dial.Graphics
 				case TextRotation.Rotation90:
 					degree = 90f;
 					tempOffset = rectF.Height / 2;
-					translateTransform.X = rectF.X + tempOffset;
-					translateTransform.Y = rectF.Y + tempOffset;
+					rotationCenter.X = rectF.X + tempOffset;
+					rotationCenter.Y = rectF.Y + tempOffset;
 					break;
 				case TextRotation.Rotation180:
 					degree = 180f;
-					translateTransform.X = rectF.X + rectF.Width / 2;
-					translateTransform.Y = rectF.Y + rectF.Height / 2;
+					rotationCenter.X = rectF.X + rectF.Width / 2;
+					rotationCenter.Y = rectF.Y + rectF.Height / 2;
 					break;
 				case TextRotation.Rotation270:
 					degree = 270f;
 					tempOffset = rectF.Width / 2;
-					translateTransform.X = rectF.X + tempOffset;
-					translateTransform.Y = rectF.Y + tempOffset;
+					rotationCenter.X = rectF.X + tempOffset;
+					rotationCenter.Y = rectF.Y + tempOffset;
 					break;
 				default:
 					break;
 			}
 
-			var translMatr = new Matrix();
-			translMatr.RotateAt(degree, translateTransform);
+			var rotationMatrix = new Matrix();
+			rotationMatrix.RotateAt(degree, rotationCenter);
 
 			var transfBefore = printer.Transform;
-			printer.Transform = translMatr;
+			printer.Transform = rotationMatrix;
 
 			printer.DrawString(text, font, brush, x, y);
 
@@ -587,8 +587,8 @@ namespace Dial.Graphics
 
 		public static bool IsCMYK(Image image)
 		{
-			var img_f = (ImageFlags)Enum.Parse(typeof(ImageFlags), image.Flags.ToString());
-			return img_f.ToString().ToLower().IndexOf("cmyk") != -1;
+			var imageFlags = (ImageFlags)Enum.Parse(typeof(ImageFlags), image.Flags.ToString());
+			return imageFlags.ToString().ToLower().IndexOf("cmyk") != -1;
 		}
 
 		public static bool IsGray(Image image)
