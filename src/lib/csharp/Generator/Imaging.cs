@@ -138,7 +138,7 @@ namespace Dial.Graphics
 
 		private static float ScaleFactor(int destinationValue, int originValue)
 		{
-			return (float)destinationValue / (float)originValue;
+			return (float)destinationValue / originValue;
 		}
 
 		private static Bitmap CreateNewResizedImage(Image originImage, int destinationWidth, int destinationHeight, InterpolationMode interpolationMode,
@@ -244,7 +244,7 @@ namespace Dial.Graphics
 		/// </summary>
 		public static Bitmap ScaleImage(Image originImage, double scaleFactor)
 		{
-			int newWidth = (int)(originImage.Width * scaleFactor); ;
+			int newWidth = (int)(originImage.Width * scaleFactor);
 			int newHeight = (int)(originImage.Height * scaleFactor);
 
 			return CreateNewResizedImage(originImage, newWidth, newHeight, InterpolationMode.HighQualityBicubic, PixelOffsetMode.HighQuality, SmoothingMode.AntiAlias, false, false);
@@ -587,7 +587,7 @@ namespace Dial.Graphics
 
 		public static bool IsCMYK(Image image)
 		{
-			var imageFlags = (ImageFlags)Enum.Parse(typeof(ImageFlags), image.Flags.ToString());
+			var imageFlags = (ImageFlags)image.Flags;
 			return imageFlags.ToString().ToLower().IndexOf("cmyk") != -1;
 		}
 

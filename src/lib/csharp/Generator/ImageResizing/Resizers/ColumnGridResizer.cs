@@ -44,7 +44,7 @@ namespace Dial.Graphics.ImageResizing.Resizers
 		{
 			if (newWidth <= originalWidth)
 			{
-				return (double)newWidth / (double)originalWidth;
+				return (double)newWidth / originalWidth;
 			}
 			return 1.0;
 		}

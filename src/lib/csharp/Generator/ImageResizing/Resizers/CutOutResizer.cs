@@ -63,7 +63,7 @@ namespace Dial.Graphics.ImageResizing.Resizers
 		{
 			if (targetLength <= currentLength)
 			{
-				return (double)targetLength / (double)currentLength;
+				return (double)targetLength / currentLength;
 			}
 			return 1.0;
 		}
